@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+
+namespace Wave_me
+{
+    public class BVolumeList
+    {
+        public uint CollisionId;
+
+
+        public List<BoundingVolume> List = new List<BoundingVolume>();
+        public List<BoundingVolume> UpdateList = new List<BoundingVolume>();
+
+
+        public void BoundingVolumeToUpdate(BoundingVolume _BVolume)
+        {
+            UpdateList.Add(_BVolume);
+            _BVolume.NeedUpdate = true;
+        }
+        public void BoundingVolumeUpdated(BoundingVolume _BVolume)
+        {
+            UpdateList.Remove(_BVolume);
+        }
+
+        public void Update()
+        {
+            IEnumerator<BoundingVolume> _Ator = UpdateList.GetEnumerator() as IEnumerator<BoundingVolume>;
+
+            _Ator.Reset();
+            while (_Ator.MoveNext())
+            {
+                _Ator.Current.Update();
+            }
+            UpdateList.Clear();
+        }
+
+        public void DeletBoundingVolume(BoundingVolume _BVolume)
+        {
+            List.Remove(_BVolume);
+
+            if (_BVolume.NeedUpdate)
+            {
+                UpdateList.Remove(_BVolume);
+            }
+        }
+    }
+}
