@@ -2,7 +2,7 @@
  * Shows a single loading image for the level-one transition in a scene of its own. The constructor
  * reserves a scene id, Init fills that scene with a camera and the image sprite, Draw clears to
  * black and renders the scene each frame, and Dispose clears the scene, so Init must run before
- * Draw. Update adds nothing and passes the frame time to the base class.
+ * Draw. Update adds nothing and runs the base class's per-frame step.
  */
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
@@ -48,7 +48,7 @@ namespace Wave_me
 
         public override void Update(float _Dt)
         {
-            base.Update(_Dt);
+            Update();
         }
 
         public override void Draw(SpriteBatch _SprBatch, GraphicsDeviceManager _GraphicsManager)

@@ -60,7 +60,7 @@ namespace Wave_me
 
         public override void Update(float _Dt)
         {
-            LoadingLevel.Update(_Dt);
+            Update();
         }
 
         public override void Draw(SpriteBatch _SprBatch, GraphicsDeviceManager _GraphicsManager)

@@ -40,7 +40,7 @@ namespace Wave_me
 
         private float _mFPS;
         /// <summary>
-        /// Real seconds since the last FPS snapshot. It is reset to 0 once it passes 1, and _mFPS
+        /// Seconds since the last FPS snapshot. It is reset to 0 once it passes 1, and _mFPS
         /// then holds the frames counted in that second.
         /// </summary>
         public float _mElapseTime = 0;
@@ -112,8 +112,8 @@ namespace Wave_me
         /// <param name="gameTime">Provides a snapshot of timing values.</param>
         protected override void Update(GameTime gameTime)
         {
-            // The FPS count uses real time, while levels are driven by game time in dt below.
-            _mElapseTime += (float)gameTime.ElapsedRealTime.TotalSeconds;
+            // The FPS count uses the same elapsed game time that drives the levels through dt below.
+            _mElapseTime += (float)gameTime.ElapsedGameTime.TotalSeconds;
             ++_mFrameCounter;
             // dt is in milliseconds. Levels, the pause screen and the managers all take it in this
             // unit.
