@@ -29,6 +29,7 @@ namespace Wave_me
             while (_Ator.MoveNext())
             {
                 _Ator.Current.Update();
+                _Ator.Current.NeedUpdate = false;
             }
             UpdateList.Clear();
         }

@@ -61,6 +61,7 @@ namespace Wave_me
             _mFadeIn = true;
             _mFadeTime = _Time;
             _mTime = 0.0f;
+            _mPaused = false;
         }
 
         //---------------------------------------
@@ -70,6 +71,7 @@ namespace Wave_me
             _mFadeIn = false;
             _mFadeTime = _Time;
             _mTime = 0.0f;
+            _mPaused = false;
         }
 
         //---------------------------------------

@@ -1,0 +1,8 @@
+namespace Wave_me
+{
+    public enum BVType
+    {
+        BoundingBox,
+        BoundingSphere
+    }
+}
