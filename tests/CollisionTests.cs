@@ -26,22 +26,12 @@ namespace Wave_me.Tests
             _mFixture = _Fixture;
         }
 
-        public static void ToMenu(TestGame _Game)
-        {
-            Harness.FinishLoading(_Game);
-            Harness.SetField(_Game, "_mPaused", false);
-            if (Harness.Current(_Game)._mLevelType != Level.Level_Type.LEVEL_MENU)
-            {
-                _Game.SetLevel(Level.Level_Type.LEVEL_MENU);
-            }
-        }
-
         // Level 1 through its own Init, with a wall tile whose normal map is one flat colour and a
         // painted flow tile whose normals point down (+Y), kind 2.
         Level1 BuildLevel(Color _WallNormal)
         {
             TestGame game = _mFixture.Game;
-            ToMenu(game);
+            Harness.ToMenu(game);
             GraphicsDevice device = game.GraphicsDevice;
             TestContent content = new TestContent(game);
             Texture2D loader = new Texture2D(device, 22, 69);

@@ -158,6 +158,17 @@ namespace Wave_me.Tests
             Assert.False(Loading(_Game), "the loading screen never ended");
         }
 
+        // Back to the menu the way the pause screen's Quit goes there.
+        public static void ToMenu(TestGame _Game)
+        {
+            FinishLoading(_Game);
+            SetField(_Game, "_mPaused", false);
+            if (Current(_Game)._mLevelType != Level.Level_Type.LEVEL_MENU)
+            {
+                _Game.SetLevel(Level.Level_Type.LEVEL_MENU);
+            }
+        }
+
         // Follows the game's own chain of stages until the one asked for runs.
         public static void GoTo(TestGame _Game, Level.Level_Type _Type)
         {

@@ -25,7 +25,7 @@ namespace Wave_me.Tests
         {
             _mFixture.Run(() =>
             {
-                CollisionTests.ToMenu(_mFixture.Game);
+                Harness.ToMenu(_mFixture.Game);
                 _mFixture.Game.SetLevel(Level.Level_Type.LEVEL_MENU);
                 _mFixture.Game.Step(16);
 
@@ -43,7 +43,7 @@ namespace Wave_me.Tests
             _mFixture.Run(() =>
             {
                 TestGame game = _mFixture.Game;
-                CollisionTests.ToMenu(game);
+                Harness.ToMenu(game);
                 TestContent content = new TestContent(game);
                 Level level = _Number == 1 ? new Level1(game, content) : _Number == 2 ? (Level)new Level2(game, content) : new Level3(game, content);
                 level.Init();

@@ -56,7 +56,7 @@ namespace Wave_me.Tests
             _mFixture.Run(() =>
             {
                 TestGame game = _mFixture.Game;
-                CollisionTests.ToMenu(game);
+                Harness.ToMenu(game);
                 Harness.Current(game).Dispose();
                 Level logo = new LevelLogo(game, Harness.Field<ContentManager>(game, "_mContent"));
                 logo.Init();
@@ -132,7 +132,7 @@ namespace Wave_me.Tests
             _mFixture.Run(() =>
             {
                 TestGame game = _mFixture.Game;
-                CollisionTests.ToMenu(game);
+                Harness.ToMenu(game);
                 Harness.Tap(game, Keys.Down);
                 Harness.Tap(game, Keys.Enter);
                 bool exiting = Harness.Field<bool>(game, "_shouldExit");
