@@ -222,5 +222,40 @@ namespace Wave_me.Tests
                 Assert.True(offsetOntoSphere);
             });
         }
+
+        [Fact]
+        public void A_moved_sprite_queues_its_volume_once_and_again_after_the_volume_was_refreshed()
+        {
+            _mFixture.Run(() =>
+            {
+                TestContent content = new TestContent(_mFixture.Game);
+                content.Textures["block"] = Harness.MakeTexture(_mFixture.Game.GraphicsDevice, 32, 32, Color.White);
+                uint scene = SceneManager.Singleton.CreateScene();
+                Sprite wall = SceneManager.Singleton.GetNewSprite("block", content, scene);
+                wall.SetBoundingBox(84);
+                Sprite probe = SceneManager.Singleton.GetNewSprite("block", content, scene);
+                probe.Position = new Vector2(300, 0);
+                probe.SetBoundingSphere(85);
+                List<BVolumeList> lists = Harness.Field<List<BVolumeList>>(CollisionsManager.Singleton, "_mBVolumeLists");
+                BVolumeList wallList = lists.Find(list => list.CollisionId == 84);
+
+                for (int frame = 0; frame < 10; ++frame)
+                {
+                    wall.Position = new Vector2(frame, 0);
+                    wall.Scale = new Vector2(1, 1);
+                }
+                int queued = wallList.UpdateList.Count;
+                bool before = CollisionsManager.Singleton.Collide(probe, 84) != null;
+                wall.Position = new Vector2(300, 0);
+                int queuedAgain = wallList.UpdateList.Count;
+                bool after = CollisionsManager.Singleton.Collide(probe, 84) != null;
+                SceneManager.Singleton.RemoveScene(scene);
+
+                Assert.Equal(1, queued);
+                Assert.False(before);
+                Assert.Equal(1, queuedAgain);
+                Assert.True(after);
+            });
+        }
     }
 }

@@ -141,5 +141,30 @@ namespace Wave_me.Tests
                 Assert.True(exiting);
             });
         }
+
+        [Fact]
+        public void A_fade_started_after_another_one_ran_out_runs_to_its_end()
+        {
+            _mFixture.Run(() =>
+            {
+                Harness.FinishLoading(_mFixture.Game);
+                FadeManager fade = FadeManager.Singleton;
+                fade.FadeOut(100);
+                fade.Active = true;
+                for (int frame = 0; frame < 3; ++frame)
+                {
+                    fade.Update(60);
+                }
+                fade.FadeIn(100);
+                bool endedAtOnce = fade.AtEnd;
+                fade.Update(60);
+                fade.Update(60);
+                bool ended = fade.AtEnd;
+                fade.Active = false;
+
+                Assert.False(endedAtOnce);
+                Assert.True(ended);
+            });
+        }
     }
 }
