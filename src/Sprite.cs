@@ -141,7 +141,7 @@ namespace Wave_me
             _mNormalData = null;
         }
 
-        public bool HasNormalMap
+        internal bool HasNormalMap
         {
             get { return _mNormalMap != null; }
         }
@@ -170,7 +170,7 @@ namespace Wave_me
         //---------------------------------------
         // Texel of the current frame under a world point, like the volumes (orientation ignored).
         // Outside the frame it is transparent.
-        public Color GetPixel(Vector2 _World)
+        internal Color GetPixel(Vector2 _World)
         {
             if (_mTextureData == null)
             {
@@ -186,7 +186,7 @@ namespace Wave_me
         }
 
         // Texel of the normal map under a world point; the normal map is stretched over one frame.
-        public Color GetNormalPixel(Vector2 _World)
+        internal Color GetNormalPixel(Vector2 _World)
         {
             if (_mNormalData == null)
             {
