@@ -66,6 +66,9 @@ namespace Wave_me.Tests
                 Assert.False(Paused(game));
                 Harness.Tap(game, Keys.Enter);
                 Assert.Equal(Level.Level_Type.LEVEL_MENU, Stage(game));
+                Color[] menu = game.Render();
+                Assert.Equal(Chosen, Harness.Pixel(menu, 740, 440));
+                Assert.Equal(NotChosen, Harness.Pixel(menu, 990, 520));
                 Harness.Tap(game, Keys.Escape);
                 Assert.False(Paused(game));
 
