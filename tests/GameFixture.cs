@@ -190,6 +190,14 @@ namespace Wave_me.Tests
             return texture;
         }
 
+        // A content manager that serves a white 32×32 texture named "block".
+        public static TestContent Blocks(TestGame _Game)
+        {
+            TestContent content = new TestContent(_Game);
+            content.Textures["block"] = MakeTexture(_Game.GraphicsDevice, 32, 32, Color.White);
+            return content;
+        }
+
         public static Color[] Capture(GraphicsDevice _Device, Action _Draw)
         {
             using (RenderTarget2D target = new RenderTarget2D(_Device, WaveMeGame.BackBufferWidth, WaveMeGame.BackBufferHeight))

@@ -127,8 +127,7 @@ namespace Wave_me.Tests
         {
             _mFixture.Run(() =>
             {
-                TestContent content = new TestContent(_mFixture.Game);
-                content.Textures["block"] = Harness.MakeTexture(_mFixture.Game.GraphicsDevice, 32, 32, Color.White);
+                TestContent content = Harness.Blocks(_mFixture.Game);
                 uint scene = SceneManager.Singleton.CreateScene();
                 uint probeScene = SceneManager.Singleton.CreateScene();
                 Sprite wall = SceneManager.Singleton.GetNewSprite("block", content, scene);
