@@ -55,30 +55,12 @@ namespace Wave_me
 
         public override bool Collide(BoundingVolume _BVolume, Vector2 _Offset, bool _PreciseA, bool _PreciseB)
         {
-            switch (_BVolume.Type)
-            {
-                case BVType.BoundingBox:
-                    return Collide(this, (BoundingBox)_BVolume, _Offset, _PreciseA, _PreciseB);
-
-                case BVType.BoundingSphere:
-                    return Collide(this, (BoundingSphere)_BVolume, _Offset, _PreciseA, _PreciseB);
-            }
-
-            return false;
+            return Collide(this, _BVolume, _Offset, _PreciseA, _PreciseB);
         }
 
         public override bool Collide(BoundingVolume _BVolume, Vector2 _Offset, bool _PreciseA, bool _PreciseB, ref System.Collections.Generic.List<NormalResult> _Normals)
         {
-            switch (_BVolume.Type)
-            {
-                case BVType.BoundingBox:
-                    return Collide(this, (BoundingBox)_BVolume, _Offset, _PreciseA, _PreciseB, ref _Normals);
-
-                case BVType.BoundingSphere:
-                    return Collide(this, (BoundingSphere)_BVolume, _Offset, _PreciseA, _PreciseB, ref _Normals);
-            }
-
-            return false;
+            return Collide(this, _BVolume, _Offset, _PreciseA, _PreciseB, ref _Normals);
         }
     }
 }

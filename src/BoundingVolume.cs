@@ -62,36 +62,12 @@ namespace Wave_me
         public abstract bool Collide(BoundingVolume _BVolume, Vector2 _Offset, bool _PreciseA, bool _PreciseB, ref List<NormalResult> _Normals);
 
         //---------------------------------------
-        // Tests par paire de formes.
-        protected static bool Collide(BoundingSphere _A, BoundingBox _B, Vector2 _Offset, bool _PreciseA, bool _PreciseB)
+        // Tests par paire de formes, quels que soient les types de A et de B.
+        protected static bool Collide(BoundingVolume _A, BoundingVolume _B, Vector2 _Offset, bool _PreciseA, bool _PreciseB)
         {
             return Touch(_A, _B, _Offset, _PreciseA, _PreciseB, null);
         }
-        protected static bool Collide(BoundingSphere _A, BoundingSphere _B, Vector2 _Offset, bool _PreciseA, bool _PreciseB)
-        {
-            return Touch(_A, _B, _Offset, _PreciseA, _PreciseB, null);
-        }
-        protected static bool Collide(BoundingBox _A, BoundingBox _B, Vector2 _Offset, bool _PreciseA, bool _PreciseB)
-        {
-            return Touch(_A, _B, _Offset, _PreciseA, _PreciseB, null);
-        }
-        protected static bool Collide(BoundingBox _A, BoundingSphere _B, Vector2 _Offset, bool _PreciseA, bool _PreciseB)
-        {
-            return Touch(_A, _B, _Offset, _PreciseA, _PreciseB, null);
-        }
-        protected static bool Collide(BoundingSphere _A, BoundingBox _B, Vector2 _Offset, bool _PreciseA, bool _PreciseB, ref List<NormalResult> _Normals)
-        {
-            return Touch(_A, _B, _Offset, _PreciseA, _PreciseB, _Normals);
-        }
-        protected static bool Collide(BoundingSphere _A, BoundingSphere _B, Vector2 _Offset, bool _PreciseA, bool _PreciseB, ref List<NormalResult> _Normals)
-        {
-            return Touch(_A, _B, _Offset, _PreciseA, _PreciseB, _Normals);
-        }
-        protected static bool Collide(BoundingBox _A, BoundingBox _B, Vector2 _Offset, bool _PreciseA, bool _PreciseB, ref List<NormalResult> _Normals)
-        {
-            return Touch(_A, _B, _Offset, _PreciseA, _PreciseB, _Normals);
-        }
-        protected static bool Collide(BoundingBox _A, BoundingSphere _B, Vector2 _Offset, bool _PreciseA, bool _PreciseB, ref List<NormalResult> _Normals)
+        protected static bool Collide(BoundingVolume _A, BoundingVolume _B, Vector2 _Offset, bool _PreciseA, bool _PreciseB, ref List<NormalResult> _Normals)
         {
             return Touch(_A, _B, _Offset, _PreciseA, _PreciseB, _Normals);
         }
