@@ -177,8 +177,8 @@ namespace Wave_me
                 _mTextureData = new Color[_mTexture.Width * _mTexture.Height];
                 _mTexture.GetData(_mTextureData);
             }
-            Point p = ToFrame(_World);
-            if (p.X < 0 || p.Y < 0 || p.X >= Width || p.Y >= Height)
+            Point p;
+            if (!ToFrame(_World, out p))
             {
                 return Color.Transparent;
             }
@@ -193,18 +193,20 @@ namespace Wave_me
                 _mNormalData = new Color[_mNormalMap.Width * _mNormalMap.Height];
                 _mNormalMap.GetData(_mNormalData);
             }
-            Point p = ToFrame(_World);
-            if (p.X < 0 || p.Y < 0 || p.X >= Width || p.Y >= Height)
+            Point p;
+            if (!ToFrame(_World, out p))
             {
                 return Color.Transparent;
             }
             return _mNormalData[p.X * _mNormalMap.Width / Width + (p.Y * _mNormalMap.Height / Height) * _mNormalMap.Width];
         }
 
-        Point ToFrame(Vector2 _World)
+        // Pixel of one frame under a world point; false when the point is outside the frame.
+        bool ToFrame(Vector2 _World, out Point _Pixel)
         {
             Vector2 local = (_World - _mPosition) / _mScale + _mOrigin;
-            return new Point((int)Math.Floor(local.X), (int)Math.Floor(local.Y));
+            _Pixel = new Point((int)Math.Floor(local.X), (int)Math.Floor(local.Y));
+            return _Pixel.X >= 0 && _Pixel.Y >= 0 && _Pixel.X < Width && _Pixel.Y < Height;
         }
 
         //---------------------------------------
