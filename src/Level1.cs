@@ -397,6 +397,7 @@ namespace Wave_me
             _mAmbiance_General.Resume();
             _mAmbiance_LayerSpec.Resume();
             _mAmbiance_Bad.Resume();
+            _mAmbiance_Modif.Resume();
             _mAmbiance_Wind.Resume();
             _mWave.Reset();
         }
@@ -406,6 +407,7 @@ namespace Wave_me
             _mAmbiance_General.Pause();
             _mAmbiance_LayerSpec.Pause();
             _mAmbiance_Bad.Pause();
+            _mAmbiance_Modif.Pause();
             _mAmbiance_Wind.Pause();
 
 

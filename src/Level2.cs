@@ -353,7 +353,7 @@ namespace Wave_me
         }
 
         /// <summary>
-        /// Resumes the four ambient cues that Dispose pauses, then resets the wave. This relies on
+        /// Resumes the five cues that Dispose pauses, then resets the wave. This relies on
         /// Init having created the cues.
         /// </summary>
         public override void Reset()
@@ -361,6 +361,7 @@ namespace Wave_me
             _mAmbiance_General.Resume();
             _mAmbiance_LayerSpec.Resume();
             _mAmbiance_Bad.Resume();
+            _mAmbiance_Modif.Resume();
             _mAmbiance_Wind.Resume();
 
             _mWave.Reset();
@@ -375,6 +376,7 @@ namespace Wave_me
             _mAmbiance_General.Pause();
             _mAmbiance_LayerSpec.Pause();
             _mAmbiance_Bad.Pause();
+            _mAmbiance_Modif.Pause();
             _mAmbiance_Wind.Pause();
 
             SceneManager.Singleton.ClearScene(_mScene);

@@ -81,7 +81,7 @@ namespace Wave_me
 
         /// <summary>
         /// Cues are kept in fields so Reset and Dispose can act on them later; those two methods
-        /// act only on General, LayerSpec and Bad.
+        /// act on all six.
         /// </summary>
         Cue _mAmbiance_General;
         Cue _mAmbiance_LayerSpec;
@@ -458,11 +458,14 @@ namespace Wave_me
 
         public override void Reset()
         {
-            // Resumes the three cues that Dispose pauses, then puts the wave back to its start
+            // Resumes the six cues that Dispose pauses, then puts the wave back to its start
             // state.
             _mAmbiance_General.Resume();
             _mAmbiance_LayerSpec.Resume();
             _mAmbiance_Bad.Resume();
+            _mAmbiance_Modif.Resume();
+            _mAmbiance_General_Water.Resume();
+            _mAmbiance_LayerSpec_Water.Resume();
 
             _mWave.Reset();
         }
@@ -473,6 +476,9 @@ namespace Wave_me
             _mAmbiance_General.Pause();
             _mAmbiance_LayerSpec.Pause();
             _mAmbiance_Bad.Pause();
+            _mAmbiance_Modif.Pause();
+            _mAmbiance_General_Water.Pause();
+            _mAmbiance_LayerSpec_Water.Pause();
 
             // Clears every object registered under this level's scene id, including the decor,
             // tiles, checkpoints and backgrounds.

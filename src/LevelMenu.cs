@@ -23,7 +23,7 @@ namespace Wave_me
         private Camera _mDefaultCam;
 
         /// <summary>
-        /// The cue is played in Init. This file never stops it.
+        /// The cue is played in Init and stopped in Dispose.
         /// </summary>
         private Cue _mAmbiance_General;
 
@@ -97,6 +97,7 @@ namespace Wave_me
 
         public override void Dispose()
         {
+            _mAmbiance_General.Stop(AudioStopOptions.Immediate);
             SceneManager.Singleton.ClearScene(_mScene);
         }
 

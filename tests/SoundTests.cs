@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework.Audio;
@@ -21,24 +22,26 @@ namespace Wave_me.Tests
         }
 
         [Fact]
-        public void The_game_loads_its_audio_and_the_menu_plays_its_ambiance()
+        public void The_game_loads_its_audio_and_the_menu_plays_its_ambiance_until_it_is_left()
         {
             _mFixture.Run(() =>
             {
                 Harness.ToMenu(_mFixture.Game);
+                Cue left = Cue(Harness.Current(_mFixture.Game), "_mAmbiance_General");
                 _mFixture.Game.SetLevel(Level.Level_Type.LEVEL_MENU);
                 _mFixture.Game.Step(16);
 
                 Assert.NotNull(Harness.Field<WaveBank>(SoundManager.Singleton, "_mWaveBank"));
                 Assert.True(Cue(Harness.Current(_mFixture.Game), "_mAmbiance_General").IsPlaying);
+                Assert.DoesNotContain(left, Harness.Field<List<Cue>>(SoundManager.Singleton._mAudioEngine, "ActiveCues"));
             });
         }
 
         [Theory]
-        [InlineData(1, new[] { "_mAmbiance_General", "_mAmbiance_LayerSpec", "_mAmbiance_Bad", "_mAmbiance_Wind" })]
-        [InlineData(2, new[] { "_mAmbiance_General", "_mAmbiance_LayerSpec", "_mAmbiance_Bad", "_mAmbiance_Wind" })]
-        [InlineData(3, new[] { "_mAmbiance_General", "_mAmbiance_LayerSpec", "_mAmbiance_Bad" })]
-        public void A_level_plays_its_cues_in_Init_pauses_them_in_Dispose_and_resumes_them_in_Reset(int _Number, string[] _Paused)
+        [InlineData(1)]
+        [InlineData(2)]
+        [InlineData(3)]
+        public void A_level_plays_its_cues_in_Init_pauses_them_in_Dispose_and_resumes_them_in_Reset(int _Number)
         {
             _mFixture.Run(() =>
             {
@@ -52,9 +55,9 @@ namespace Wave_me.Tests
                 bool allPlaying = cues.All(cue => cue.IsPlaying && !cue.IsPaused);
 
                 level.Dispose();
-                bool paused = _Paused.All(name => Cue(level, name).IsPaused);
+                bool paused = cues.All(cue => cue.IsPaused);
                 level.Reset();
-                bool resumed = _Paused.All(name => Cue(level, name).IsPlaying && !Cue(level, name).IsPaused);
+                bool resumed = cues.All(cue => cue.IsPlaying && !cue.IsPaused);
                 level.Dispose();
 
                 Assert.True(cues.Length >= 5);
