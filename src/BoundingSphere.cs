@@ -138,7 +138,9 @@ namespace Wave_me
             Vector2 ACenter = Center - _A;
             Vector2 AB = _B - _A;
 
-            float angle = Vector2.Dot(ACenter, AB);
+            // Projection of ACenter on the segment's direction, in world units; a segment of no
+            // length projects to 0, which leaves the point test.
+            float angle = AB == Vector2.Zero ? 0 : Vector2.Dot(ACenter, AB) / AB.Length();
 
             if (angle < 0)
             {

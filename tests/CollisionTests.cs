@@ -188,7 +188,7 @@ namespace Wave_me.Tests
         }
 
         [Fact]
-        public void Box_and_sphere_overlap_by_shape_not_by_bounds_and_the_offset_moves_the_tested_volume()
+        public void Box_sphere_and_segment_meet_by_shape_not_by_bounds_and_the_offset_moves_the_tested_volume()
         {
             _mFixture.Run(() =>
             {
@@ -212,6 +212,11 @@ namespace Wave_me.Tests
                 probe.Position = new Vector2(140, 100);
                 bool apart = CollisionsManager.Singleton.Collide(probe, 81) != null;
                 bool offsetOntoSphere = CollisionsManager.Singleton.Collide(probe, 81, new Vector2(-9, 0)) != null;
+                // Both diagonals cross the sphere's bounds; one passes 10.6 from its centre, the
+                // other 17.7, beyond its radius of 16.
+                BoundingSphere round = (BoundingSphere)sphere.BVolume;
+                bool segmentThrough = round.Collide(new Vector2(80, 135), new Vector2(135, 80));
+                bool segmentBeside = round.Collide(new Vector2(90, 135), new Vector2(135, 90));
                 SceneManager.Singleton.RemoveScene(scene);
 
                 Assert.False(farFromBox);
@@ -219,6 +224,8 @@ namespace Wave_me.Tests
                 Assert.False(nearCorner);
                 Assert.False(apart);
                 Assert.True(offsetOntoSphere);
+                Assert.True(segmentThrough);
+                Assert.False(segmentBeside);
             });
         }
 
