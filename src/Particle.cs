@@ -151,8 +151,9 @@ namespace Wave_me
             float a_t = a.TimeCoef * _mLifeDuration;
             float b_t = b.TimeCoef * _mLifeDuration;
             // Fraction of the way from a to b: life 2, a at 0.25 and b at 0.75 give a_t 0.5 and
-            // b_t 1.5, so at _mTime 1.0, c is 0.5.
-            float c = (_mTime - a_t) / (b_t - a_t);
+            // b_t 1.5, so at _mTime 1.0, c is 0.5. A time past b, or b at the same time as a,
+            // gives 1, so the blend stays between the two keyframes.
+            float c = b_t > a_t ? Math.Min((_mTime - a_t) / (b_t - a_t), 1) : 1;
 
             /**
             Jouer sur l'opacité

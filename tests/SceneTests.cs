@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Xunit;
@@ -92,6 +93,33 @@ namespace Wave_me.Tests
                 Assert.Equal(0, still._mCurrentFrame);
                 once.Restart();
                 Assert.Equal(0, once._mCurrentFrame);
+            });
+        }
+
+        [Fact]
+        public void A_particle_blends_between_two_keyframes_and_never_past_the_later_one()
+        {
+            _mFixture.Run(() =>
+            {
+                uint scene = SceneManager.Singleton.CreateScene();
+                List<ParticleParameters> keys = new List<ParticleParameters>();
+                keys.Add(new ParticleParameters(0, 1, new Vector2(1), 0, Vector2.Zero, 0));
+                keys.Add(new ParticleParameters(0.5f, 1, new Vector2(2), 0, Vector2.Zero, 0));
+                keys.Add(new ParticleParameters(0.5f, 1, new Vector2(3), 0, Vector2.Zero, 0));
+                Particle particle = new Particle("block", Harness.Blocks(_mFixture.Game), scene, Vector2.Zero, Vector2.Zero, 0.5f, 100, keys);
+                Sprite sprite = Harness.Field<Sprite>(particle, "_mSprite");
+
+                particle.Update(25);
+                Vector2 halfway = sprite.Scale;
+                particle.Update(55);
+                Vector2 past = sprite.Scale;
+                particle.Update(10);
+                Vector2 sameTime = sprite.Scale;
+                SceneManager.Singleton.RemoveScene(scene);
+
+                Assert.Equal(new Vector2(1.5f), halfway);
+                Assert.Equal(new Vector2(2), past);
+                Assert.Equal(new Vector2(3), sameTime);
             });
         }
 
