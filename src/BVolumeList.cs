@@ -13,7 +13,10 @@ namespace Wave_me
 
         public void BoundingVolumeToUpdate(BoundingVolume _BVolume)
         {
-            UpdateList.Add(_BVolume);
+            if (!_BVolume.NeedUpdate)
+            {
+                UpdateList.Add(_BVolume);
+            }
             _BVolume.NeedUpdate = true;
         }
         public void BoundingVolumeUpdated(BoundingVolume _BVolume)

@@ -43,7 +43,10 @@ namespace Wave_me
         }
 
         public override void Reset() { }
-        public override void Dispose() { }
+        public override void Dispose()
+        {
+            SceneManager.Singleton.ClearScene(_mScene);
+        }
 
         public override void Update(float _Dt)
         {

@@ -79,8 +79,8 @@ namespace Wave_me
         {
             Scene scene = SceneManager.Singleton.GetScene(_mScene);
 
-            scene.RemoveCamera(_mCamera);
-            _mCamera = null;
+            scene.RemoveCamera(_mDefaultCam);
+            _mDefaultCam = null;
 
             scene.RemoveSprite(_mSpritePause);
             _mSpritePause = null;
