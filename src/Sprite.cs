@@ -158,13 +158,10 @@ namespace Wave_me
         }
 
         //---------------------------------------
-        // Le volume n'est mis dans la file qu'une fois, quel que soit le nombre de changements.
+        // BVolumeList ne met le volume dans la file qu'une fois, quel que soit le nombre de changements.
         void VolumeToUpdate()
         {
-            if (_mBVolume != null && !_mBVolume.NeedUpdate)
-            {
-                CollisionsManager.Singleton.BoundingVolumeToUpdate(_mBVolume);
-            }
+            CollisionsManager.Singleton.BoundingVolumeToUpdate(_mBVolume);
         }
 
         //---------------------------------------
