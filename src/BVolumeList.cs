@@ -26,7 +26,7 @@ namespace Wave_me
 
         public void Update()
         {
-            IEnumerator<BoundingVolume> _Ator = UpdateList.GetEnumerator() as IEnumerator<BoundingVolume>;
+            IEnumerator<BoundingVolume> _Ator = UpdateList.GetEnumerator();
 
             _Ator.Reset();
             while (_Ator.MoveNext())

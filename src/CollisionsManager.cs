@@ -92,7 +92,7 @@ namespace Wave_me
 
         private BVolumeList GetList(uint _CollisionId)
         {
-            IEnumerator<BVolumeList> _Ator = _mBVolumeLists.GetEnumerator() as IEnumerator<BVolumeList>;
+            IEnumerator<BVolumeList> _Ator = _mBVolumeLists.GetEnumerator();
 
             _Ator.Reset();
             while (_Ator.MoveNext())
@@ -117,7 +117,7 @@ namespace Wave_me
             _Bvl.Update();
 
 
-            IEnumerator<BoundingVolume> _Ator = _Bvl.List.GetEnumerator() as IEnumerator<BoundingVolume>;
+            IEnumerator<BoundingVolume> _Ator = _Bvl.List.GetEnumerator();
 
             _Ator.Reset();
             while (_Ator.MoveNext())
@@ -170,7 +170,7 @@ namespace Wave_me
             BoundingVolume _ReturnedBVolume = null;
             _Normals.Clear();
 
-            IEnumerator<BoundingVolume> _Ator = _Bvl.List.GetEnumerator() as IEnumerator<BoundingVolume>;
+            IEnumerator<BoundingVolume> _Ator = _Bvl.List.GetEnumerator();
 
             _Ator.Reset();
             while (_Ator.MoveNext())

@@ -420,7 +420,7 @@ namespace Wave_me
                 {
                     Sprite spr = SceneManager.Singleton.GetNewSprite(diffuseMap + id.ToString(), _mContent, _mScene);
                     spr.SetNormalMap(normalMap + id.ToString(), _mContent);
-                    spr.Position = new Vector2(((float)i - 1) * size.X, ((float)j - 1) * size.Y) + flowOffsetPos;
+                    spr.Position = new Vector2((i - 1) * size.X, (j - 1) * size.Y) + flowOffsetPos;
                     spr.Depth = 0.7f;
                     // The flow gets its own collision id, 6, separate from the grid's 5.
                     spr.SetBoundingBox(_mIdCol + 1);

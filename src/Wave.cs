@@ -302,8 +302,8 @@ namespace Wave_me
 
                     if (!_mNoised)
                     {
-                        float BallMovementX = (float)_mRandom.Next(-5, 5);
-                        float BallMovementY = (float)_mRandom.Next(-5, 5);
+                        float BallMovementX = _mRandom.Next(-5, 5);
+                        float BallMovementY = _mRandom.Next(-5, 5);
 
                         _mOffsetNoise = new Vector2(BallMovementX, BallMovementY);
                         _mNoised = true;
@@ -650,7 +650,7 @@ namespace Wave_me
             // Foreach Checkpoint
             foreach (CheckPoint checkPoint in _mCurrentLevel.GetCheckList())
             {
-                if ((object)BV == (object)checkPoint._mCheckBlock.BVolume && checkPoint._mId > _mCurrentCheckPoint._mId)
+                if (BV == checkPoint._mCheckBlock.BVolume && checkPoint._mId > _mCurrentCheckPoint._mId)
                 {
                     if (checkPoint._mEndLevel)
                     {
