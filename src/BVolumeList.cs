@@ -37,7 +37,7 @@ namespace Wave_me
             UpdateList.Clear();
         }
 
-        public void DeletBoundingVolume(BoundingVolume _BVolume)
+        public void DeleteBoundingVolume(BoundingVolume _BVolume)
         {
             List.Remove(_BVolume);
 

@@ -140,18 +140,18 @@ namespace Wave_me
 
             // Projection of ACenter on the segment's direction, in world units; a segment of no
             // length projects to 0, which leaves the point test.
-            float angle = AB == Vector2.Zero ? 0 : Vector2.Dot(ACenter, AB) / AB.Length();
+            float projection = AB == Vector2.Zero ? 0 : Vector2.Dot(ACenter, AB) / AB.Length();
 
-            if (angle < 0)
+            if (projection < 0)
             {
                 return false;
             }
 
 
             float ACenterLength = ACenter.Length();
-            float centerproj = ACenterLength * ACenterLength - angle * angle;
-            float thingy = Size * Size - centerproj;
-            if (thingy < 0)
+            float distanceSquared = ACenterLength * ACenterLength - projection * projection;
+            float halfChordSquared = Size * Size - distanceSquared;
+            if (halfChordSquared < 0)
             {
                 return false;
             }

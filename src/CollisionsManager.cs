@@ -72,7 +72,7 @@ namespace Wave_me
         public void DeleteBoundingVolume(BoundingVolume _BVolume)
         {
             if (_BVolume == null) { return; }
-            GetList(_BVolume.CollisionId).DeletBoundingVolume(_BVolume);
+            GetList(_BVolume.CollisionId).DeleteBoundingVolume(_BVolume);
         }
 
         public void BoundingVolumeToUpdate(BoundingVolume _BVolume)

@@ -293,9 +293,9 @@ namespace Wave_me
 
             #region Map Load
 
-            Texture2D _mMapTexture = _mContent.Load<Texture2D>("Graphics/Sprites/Level_1/Map/Level_1_Loader");
-            Color[] _Color = new Color[_mMapTexture.Width * _mMapTexture.Height];
-            _mMapTexture.GetData<Color>(_Color);
+            Texture2D _MapTexture = _mContent.Load<Texture2D>("Graphics/Sprites/Level_1/Map/Level_1_Loader");
+            Color[] _Color = new Color[_MapTexture.Width * _MapTexture.Height];
+            _MapTexture.GetData<Color>(_Color);
             int _Width = 22;
             int _Height = 69;
             Vector2 _SpriteSize = new Vector2(256f, 256f);

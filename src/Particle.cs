@@ -107,7 +107,7 @@ namespace Wave_me
             }
         }
 
-        private ParticleParameters Nextparameters
+        private ParticleParameters NextParameters
         {
             get
             {
@@ -139,11 +139,11 @@ namespace Wave_me
             _mTime += Math.Min(_Dt, _mLifeDuration - _mTime);
 
             ParticleParameters a = CurrentParameters;
-            ParticleParameters b = Nextparameters;
+            ParticleParameters b = NextParameters;
 
             // Once the index reaches the last keyframe there is no next one, so nothing is blended
             // after that.
-            if (CurrentParameters == null || Nextparameters == null)
+            if (CurrentParameters == null || NextParameters == null)
             {
                 return;
             }

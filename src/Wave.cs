@@ -190,9 +190,9 @@ namespace Wave_me
             float dirOffset = 0.5f;
            
             
-            List<EmitterParticleParameters> test = new List<EmitterParticleParameters>(); 
+            List<EmitterParticleParameters> trailParameters = new List<EmitterParticleParameters>(); 
 
-            test.Insert(test.Count, new EmitterParticleParameters(
+            trailParameters.Insert(trailParameters.Count, new EmitterParticleParameters(
             new Vector2(0.0f),//life durtion
             new Vector2(0.1f),//vitesse
             new Vector2(0.0f),//taille
@@ -202,7 +202,7 @@ namespace Wave_me
             true,
             new Vector2(_mParameters.Speed*0.5f)));
 
-             test.Insert(test.Count, new EmitterParticleParameters(
+             trailParameters.Insert(trailParameters.Count, new EmitterParticleParameters(
            new Vector2(0.2f),//life durtion
            new Vector2(1.0f),//vitesse
            new Vector2(0.6f),//taille
@@ -212,7 +212,7 @@ namespace Wave_me
                 true,
                 new Vector2(_mParameters.Speed*0.5f)));
 
-               test.Insert(test.Count, new EmitterParticleParameters(
+               trailParameters.Insert(trailParameters.Count, new EmitterParticleParameters(
                  new Vector2(0.4f),//life durtion
                   new Vector2(1.0f),//vitesse
                    new Vector2(0.8f),//taille
@@ -222,7 +222,7 @@ namespace Wave_me
                 true,
                 new Vector2(_mParameters.Speed*0.5f)));
 
-            test.Insert(test.Count, new EmitterParticleParameters(
+            trailParameters.Insert(trailParameters.Count, new EmitterParticleParameters(
                  new Vector2(0.7f),//life durtion
                   new Vector2(0.5f),//vitesse
                    new Vector2(0.9f),//taille
@@ -232,7 +232,7 @@ namespace Wave_me
                 true,
                 new Vector2(_mParameters.Speed*0.5f)));
 
-            test.Insert(test.Count, new EmitterParticleParameters(
+            trailParameters.Insert(trailParameters.Count, new EmitterParticleParameters(
                  new Vector2(0.9f),//life durtion
                   new Vector2(0.2f),//vitesse
                    new Vector2(1.0f),//taille
@@ -242,7 +242,7 @@ namespace Wave_me
                 true,
                 new Vector2(_mParameters.Speed*0.5f)));
 
-            test.Insert(test.Count, new EmitterParticleParameters(
+            trailParameters.Insert(trailParameters.Count, new EmitterParticleParameters(
                  new Vector2(1.0f),//life durtion
                   new Vector2(0.0f),//vitesse
                    new Vector2(1f),//taille
@@ -253,7 +253,7 @@ namespace Wave_me
                 new Vector2(_mParameters.Speed*0.5f)));
              
 
-             _mEmitter = new ParticleEmitter(param,test);
+             _mEmitter = new ParticleEmitter(param,trailParameters);
             
 
         }
@@ -302,10 +302,10 @@ namespace Wave_me
 
                     if (!_mNoised)
                     {
-                        float BallMovementX = _mRandom.Next(-5, 5);
-                        float BallMovementY = _mRandom.Next(-5, 5);
+                        float noiseX = _mRandom.Next(-5, 5);
+                        float noiseY = _mRandom.Next(-5, 5);
 
-                        _mOffsetNoise = new Vector2(BallMovementX, BallMovementY);
+                        _mOffsetNoise = new Vector2(noiseX, noiseY);
                         _mNoised = true;
                     }
                     else

@@ -21,7 +21,7 @@ namespace Wave_me
     /// </summary>
     public class WaveMeGame : Microsoft.Xna.Framework.Game
     {
-        public const UInt32 FlowClossionsIdOffset = 1;
+        public const UInt32 FlowCollisionsIdOffset = 1;
         /// <summary>
         /// The back-buffer size is also passed to FadeManager in the constructor to size its
         /// overlay.
