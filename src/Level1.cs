@@ -350,7 +350,7 @@ namespace Wave_me
                         _SprMap.Position = new Vector2((w - 1) * _SpriteSize.X, (h - 1) * _SpriteSize.Y) + _OffSetFlow;
                         _SprMap.Loop = true;
                         _SprMap.Depth = 0.7f;
-                        _SprMap.SetBoundingBox(_mIdCol+1);
+                        _SprMap.SetBoundingBox(_mIdCol + WaveMeGame.FlowCollisionsIdOffset);
                         _SprMap.Scale = new Vector2(2);
 
                         _Id++;

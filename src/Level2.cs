@@ -94,8 +94,8 @@ namespace Wave_me
 
         public override void Init()
         {
-            // Terrain tiles get this collision id and flow tiles get _mIdCol + 1, which keeps the
-            // two kinds of bounding box apart.
+            // Terrain tiles get this collision id and flow tiles the next one, which keeps the two
+            // kinds of bounding box apart.
             _mIdCol = 4;
 
             Sprite _lSpr;
@@ -328,7 +328,7 @@ namespace Wave_me
 
                     // The flow tiles use a separate collision id, so the wave can tell the current
                     // zone apart from ordinary terrain.
-                    _lSpr.SetBoundingBox(_mIdCol + 1);
+                    _lSpr.SetBoundingBox(_mIdCol + WaveMeGame.FlowCollisionsIdOffset);
                     _lSpr.Scale = new Vector2(2, 2);
 
                     ++_lIteratorSpriteL1;

@@ -51,10 +51,6 @@ namespace Wave_me
         public const float FLOW_MOTION_COEF = 0.2f;
         public const float FLOW_DIRECTION_COEF = 1f;
 
-        /// <summary>
-        /// DEFORMATION_TIME is also the Y coordinate of the third checkpoint (400), so changing it
-        /// moves that checkpoint.
-        /// </summary>
         public const float DEFORMATION_TIME = 400f;
         /// <summary>
         /// Kept at half of DEFORMATION_TIME: 400 / 2 = 200.
@@ -316,7 +312,7 @@ namespace Wave_me
             _mCheckList.Add(chk);
 
             chk = new CheckPoint();
-            chk.Init("Graphics/Sprites/CheckPoint/CheckPoint05", _mContent, _mScene, new Vector2(4558, DEFORMATION_TIME), 1.57f, 60f);
+            chk.Init("Graphics/Sprites/CheckPoint/CheckPoint05", _mContent, _mScene, new Vector2(4558, 400), 1.57f, 60f);
             _mCheckList.Add(chk);
 
             chk = new CheckPoint();
@@ -423,7 +419,7 @@ namespace Wave_me
                     spr.Position = new Vector2((i - 1) * size.X, (j - 1) * size.Y) + flowOffsetPos;
                     spr.Depth = 0.7f;
                     // The flow gets its own collision id, 6, separate from the grid's 5.
-                    spr.SetBoundingBox(_mIdCol + 1);
+                    spr.SetBoundingBox(_mIdCol + WaveMeGame.FlowCollisionsIdOffset);
                     id++;
                 }
             }

@@ -384,7 +384,7 @@ namespace Wave_me
             List<NormalResult> normals = new List<NormalResult>();
 
             // Water
-            if (CollisionsManager.Singleton.Collide(_mSprWave, (_mCurrentLevel._mIdCol + 1), displacement, true, false, ref normals) != null)
+            if (CollisionsManager.Singleton.Collide(_mSprWave, _mCurrentLevel._mIdCol + WaveMeGame.FlowCollisionsIdOffset, displacement, true, false, ref normals) != null)
             {
                 foreach (NormalResult norm in normals)
                 {

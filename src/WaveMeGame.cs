@@ -244,7 +244,7 @@ namespace Wave_me
             }
             else
             {
-                return 2 * (float)Math.PI - (float)Math.Acos(_Vector.X);
+                return MathHelper.TwoPi - (float)Math.Acos(_Vector.X);
             }
         }
 
