@@ -34,18 +34,11 @@ namespace Wave_me
 
         public void Update(float _Dt,Wave _wave, float _wantedDirection)
         {
-            Vector2 offsetPos;
-            offsetPos = new Vector2();
             Vector2 motionWanted = new Vector2((float)Math.Cos(_wantedDirection), (float)Math.Sin(_wantedDirection));
 
-            Vector2 motionWave = new Vector2((float)Math.Cos(_wave.Direction), (float)Math.Sin(_wave.Direction));
-
             motionWanted.Normalize();
-            motionWave.Normalize();
 
-            offsetPos = _wave.Position + (motionWanted) * OFFSET_INDICATOR;
-
-            _mSprIndicator.Position = offsetPos;
+            _mSprIndicator.Position = _wave.Position + motionWanted * OFFSET_INDICATOR;
 
         }
        
